@@ -1,0 +1,85 @@
+using Assets.Scripts.Tools;
+using Assets.Scripts.UI;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+namespace Assets.Scripts.GameScripts.Scores
+{
+    using UnityEngine;
+
+    public class ScoreEventsManager : MonoBehaviour
+    {
+        private static ScoreEventsManager intance;
+        private bool canSetScore = true;
+        public int maxScoreInPool = 50;
+        public float wiatAfterHidden = 2;
+        public float power = -0.05f;
+        public int currentPool = 0;
+        
+        public GameObject pnlScoreAsteroids;
+
+        public static ScoreEventsManager Intance
+        {
+            get
+            {
+                if (intance == null)
+                {
+                    intance = FindObjectOfType<ScoreEventsManager>();
+                    if (intance == null)
+                    {
+                        var instanceObject = new GameObject("ScoreEventsManager8");
+                        intance = instanceObject.AddComponent<ScoreEventsManager>();
+                    }
+                }
+                return intance;
+            }
+        }
+
+        void Awake()
+        {
+            pnlScoreAsteroids.GetComponent<ScoreWonPanel>().Hidden();
+        }
+
+        public void SetScore(int score)
+        {
+            if (canSetScore)
+            {
+                if (currentPool >= maxScoreInPool)
+                {
+                    canSetScore = false;
+                    pnlScoreAsteroids.SetActive(true);
+                    StartCoroutine(SetScoreCoroutine(currentPool));
+
+                }
+                else
+                {
+                    currentPool += score; 
+                }
+            }
+        }
+
+        IEnumerator SetScoreCoroutine(int score)
+        {
+            float currentScore = 0;
+
+            var growth = new LogisticGrowth(GameController.score, GameController.score+= score, power);
+            var exitScore = GameController.score;
+
+            var pnlScore = pnlScoreAsteroids.GetComponent<ScoreWonPanel>();
+            pnlScore.Show();
+
+            do
+            {
+                currentScore = growth.GetNext();
+                pnlScore.txtScore.text = "+ "+Convert.ToInt32(currentScore).ToString();
+                yield return new WaitForFixedUpdate();
+            } while (Convert.ToInt32(growth.CurrentValue) < Convert.ToInt32(exitScore));
+
+            yield return new WaitForSeconds(wiatAfterHidden);
+            currentPool = 0;
+            canSetScore = true;
+            pnlScore.Hidden(); 
+        }
+
+    }
+}

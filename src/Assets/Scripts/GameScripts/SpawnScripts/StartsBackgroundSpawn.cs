@@ -1,0 +1,34 @@
+using Assets.Scripts.GameScripts.SpawnScripts;
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Assets.Scripts.GameScripts.SpawnScripts
+{
+    public class StartsBackgroundSpawn : BaseSpawnController
+    {
+        public static SpawnStart spawnStart;
+        public List<GameObject> starts;
+
+        public delegate void SpawnStart();
+
+        protected override void Start()
+        {
+            base.Start();
+            GameObject tempStar = starts[UnityEngine.Random.Range(0, starts.Count)];
+            Vector2 vector = GetVectorToSpawn(tempStar);
+            vector.y = 0;
+            GameObject.Instantiate(tempStar, vector,
+               Quaternion.identity);
+            spawnStart = new SpawnStart(OnSpawnStart);
+        }
+
+        public void OnSpawnStart()
+        {
+            GameObject tempStar = starts[UnityEngine.Random.Range(0, starts.Count)];
+            var axis = GetVectorToSpawn(tempStar);
+            GameObject.Instantiate(tempStar, axis,
+                 Quaternion.identity);
+        }
+    }
+}

@@ -1,0 +1,4 @@
+namespace Assets.Scripts.ItemsScripts.Damage
+{
+    public class AsteroidB : Asteroid { }
+}
