@@ -15,7 +15,16 @@ namespace Assets.Scripts.MainCharacter.Components.Weapons.Ammunition
 
         public override IEnumerator FireCoroutine(GameObject[] cannons)
         {
-            yield return null;
+            for (int i = 0; i < stats.burstSize; i++)
+            {
+                GameObject bullet = ammoPool.Dequeue();
+                bullet.transform.position = cannons[i % cannons.Length].transform.position;
+                bullet.SetActive(true);
+                ammoPool.Enqueue(bullet);
+                yield return new WaitForSeconds(stats.burstBulletTime);
+            }
+
+            Destroy(gameObject);
         }
     }
 }

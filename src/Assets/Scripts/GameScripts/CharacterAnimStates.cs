@@ -1,0 +1,9 @@
+namespace Assets.Scripts.GameScripts
+{
+    public enum CharacterAnimStates
+    {
+        Travel,
+        NoFuel,
+        GameOver
+    }
+}

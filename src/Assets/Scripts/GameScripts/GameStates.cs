@@ -1,0 +1,9 @@
+namespace Assets.Scripts.GameScripts
+{
+    public enum GameStates
+    {
+        Waiting,
+        Start,
+        GameOver
+    }
+}

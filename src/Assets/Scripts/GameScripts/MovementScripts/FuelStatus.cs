@@ -1,0 +1,9 @@
+namespace Assets.Scripts.GameScripts.MovementScripts
+{
+    public enum FuelStatus
+    {
+        Normal,
+        HalfTank,
+        Low
+    }
+}

@@ -1,0 +1,8 @@
+namespace Assets.Scripts.GameScripts.SpawnScripts
+{
+    public enum SpawnPositionPositions
+    {
+        Left,
+        Right
+    }
+}

@@ -1,0 +1,10 @@
+namespace Assets.Scripts.ItemsScripts
+{
+    public class Bullet : ItemBase
+    {
+        public virtual void DestroyOnShot()
+        {
+            this.Destroy();
+        }
+    }
+}

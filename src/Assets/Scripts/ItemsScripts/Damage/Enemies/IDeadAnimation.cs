@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Assets.Scripts.ItemsScripts.Damage.Enemies
+{
+    public interface IDeadAnimation
+    {
+        void PlayDead(GameObject sender);
+    }
+}

@@ -1,0 +1,8 @@
+namespace Assets.Scripts.MainCharacter.Components.Weapons.Ammunition
+{
+    public class AmmoStats
+    {
+        public int bulletPoolSize = 32;
+        public float cooldownTime;
+    }
+}

@@ -1,0 +1,9 @@
+namespace Assets.Scripts.MainCharacter.Components.Weapons
+{
+    public enum WeaponStatus
+    {
+        Normal,
+        Armed,
+        OnFire
+    }
+}

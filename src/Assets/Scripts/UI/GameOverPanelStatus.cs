@@ -1,0 +1,9 @@
+namespace Assets.Scripts.UI
+{
+    public enum GameOverPanelStatus
+    {
+        None,
+        InCountScore,
+        InCountHighScore
+    }
+}

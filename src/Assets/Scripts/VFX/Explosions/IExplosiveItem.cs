@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Assets.Scripts.VFX.Explosions
+{
+    public interface IExplosiveItem
+    {
+        GameObject ExplosionPrefab { get; }
+    }
+}
