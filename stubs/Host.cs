@@ -12,7 +12,8 @@ namespace UnityEngine
     public static class Host
     {
         public static float tilt;
-        public static void Reset() => Engine.Reset();
+        public static int exceptions; // thrown by the game's code and logged, as Unity logs them
+        public static void Reset() { Engine.Reset(); exceptions = 0; }
         public static void Step(float deltaTime) => Engine.Step(deltaTime);
         public static GameObject Prefab(string name) => new GameObject(name, true);
         public static void Touch(Vector2 screenPosition) => Engine.touches.Add(new Touch(screenPosition, TouchPhase.Began));
@@ -170,6 +171,7 @@ namespace UnityEngine
         internal static void LogException(Exception e, Object ctx, string what)
         {
             while (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
+            Host.exceptions++;
             Console.Error.WriteLine($"Exception in {ctx?.GetType().Name} '{ctx?.name}' {what}: {e}");
         }
 

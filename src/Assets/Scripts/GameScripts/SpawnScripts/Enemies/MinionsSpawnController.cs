@@ -14,7 +14,7 @@ namespace Assets.Scripts.GameScripts.SpawnScripts.Enemies
         public float maxTimeBetweenWaves = 30.0f;
         public float minSecondsBetweenWaves = 5;
         public float timeBetweenObject = 0.3f;
-        public float timeReductionBetweenWaves = 0.35f;
+        public float timeReductionBetweenWaves = -0.35f;
         public float maxMinionsOnScene = 3;
 
         public SpawnPositionPositions spawnPosition = SpawnPositionPositions.Right;
