@@ -7,24 +7,11 @@ namespace Assets.Scripts.GameScripts
 
     public class BoostManager : MonoBehaviour
     {
-        private static BoostManager instance;
-
-        public static BoostManager Instance
-        {
-            get
-            {
-                // While the scene unloads none is found: the old one stays, so Speed.OnDestroy can unsubscribe.
-                if (instance == null && FindObjectOfType<BoostManager>() != null)
-                {
-                    instance = FindObjectOfType<BoostManager>();
-                }
-                return instance;
-            }
-        }
+        public static BoostManager Instance { get; private set; }
 
         void Awake()
         {
-            instance = this;
+            Instance = this;
         }
 
         public void BoostEvent(float time, GameBoosterStates state)
