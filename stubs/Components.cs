@@ -143,15 +143,13 @@ namespace UnityEngine
     {
         bool paused;
         public AudioClip clip;
-        public AudioClip lastOneShot;
-        public int oneShots;
         public bool isPlaying { get; private set; }
 
         public void Play() { isPlaying = true; paused = false; }
         public void Stop() { isPlaying = false; paused = false; }
         public void Pause() { if (isPlaying) { isPlaying = false; paused = true; } }
         public void UnPause() { if (paused) { isPlaying = true; paused = false; } }
-        public void PlayOneShot(AudioClip clip) { lastOneShot = clip; oneShots++; }
+        public void PlayOneShot(AudioClip clip) { } // nothing is heard
     }
 
     public class Canvas : Behaviour { }

@@ -200,8 +200,6 @@ namespace UnityEngine
             set => local = parentT is null ? value : value - parentT.position;
         }
         public Transform parent { get => parentT; set => SetParent(value); }
-        public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
 
         public void SetParent(Transform newParent)
         {
