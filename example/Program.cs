@@ -96,6 +96,7 @@ public class Watcher
     private readonly Planet planet;
     private readonly LevelSpawnController level;
     private readonly WaveSytemManagerSpawn wave;
+    private readonly WaveSpawnController asteroidWaves;
     private readonly ScoreEventsManager scoreEvents;
     private readonly Dictionary<string, int> seen = new Dictionary<string, int>();
     private bool planetStopped, travelling, warning, fuelWarning, minions, panel, speed, over, overPanel;
@@ -104,6 +105,7 @@ public class Watcher
     private GameObject special;
     private BossBase boss;
     private WeaponStatus specialStatus, rackStatus;
+    private SpawnPositionPositions asteroidWaveSide;
 
     /// <summary>Game over, and the panel has counted the score (or 20 s have passed).</summary>
     public bool Finished => over && (overPanel || Time.time - overTime > 20f);
@@ -115,6 +117,8 @@ public class Watcher
         planet = Object.FindObjectOfType<Planet>();
         level = Object.FindObjectOfType<LevelSpawnController>();
         wave = level.items[0].GetComponent<WaveSytemManagerSpawn>();
+        asteroidWaves = wave.gameObject.GetComponentInChildren<WaveSpawnController>();
+        asteroidWaveSide = asteroidWaves.wavePosition;
         scoreEvents = Object.FindObjectOfType<ScoreEventsManager>();
         data = GameData.ScientificData;
         enemies = GameData.EnemyData;
@@ -151,6 +155,11 @@ public class Watcher
         if (Changed(ref minions, GameObject.FindGameObjectsWithTag("Minion").Length > 0) && minions)
         {
             Often("minions", "minions come in from the side, shooting");
+        }
+        if (asteroidWaves.wavePosition != asteroidWaveSide) // turned after a wave
+        {
+            Often("asteroid wave", $"asteroid wave of {asteroidWaves.waveSize} from the {asteroidWaveSide.ToString().ToLower()}");
+            asteroidWaveSide = asteroidWaves.wavePosition;
         }
         LookAtBoss();
         if (GameData.EnemyData / 10 != enemies / 10)

@@ -234,7 +234,6 @@ public static class Scenes
     private static GameObject WaveSystem(string name, GameObject warning, GameObject explosion, List<BaseSpawnController> spawners)
     {
         var wave = Spawner<WaveSytemManagerSpawn>(name, spawners);
-        wave.waveDuration = 45f; // the scene's wave length: a boss after 45 s of play
         wave.warningMessage = warning;
 
         var enemyBullet = Host.Prefab("EnemyBullet");

@@ -18,6 +18,7 @@ global using Assets.Scripts.ItemsScripts.Damage.Enemies;
 global using Assets.Scripts.ItemsScripts.Damage.Enemies.Pirates;
 global using Assets.Scripts.MainCharacter.Components.Weapons;
 global using Assets.Scripts.MainCharacter.Components.Weapons.Ammunition;
+global using Assets.Scripts.MainCharacter.Components.Weapons.Ammunition.Missiles;
 global using Assets.Scripts.MainCharacter.Components.Weapons.Cannons;
 global using Assets.Scripts.MainCharacter.Components.Weapons.MissilesRacks;
 global using Assets.Scripts.Tools;

@@ -139,6 +139,12 @@ public class JobTests : GameTest
         Host.Touch(Right);
         Host.Step(Frame);
         Assert.Equal(WeaponStatus.OnFire, rack.status);
+        var missile = Array.Find(All<StandarTargetMissile>(), m => m.transform.parent == null);
+        Run(0.3f);
+        var rock = Touching<Asteroid>(missile.transform.position); // in its way: it dies, the missile flies on
+        Host.Step(Frame);
+        Assert.True(rock.isDead && missile.gameObject.activeSelf);
+        Assert.Null(Find<AlphaFadeSprite>());
         Run(4f, () => GameData.EnemyData > 0);
         Assert.Equal(1, GameData.EnemyData);
         Assert.NotNull(Find<AlphaFadeSprite>()); // the explosion
@@ -180,8 +186,8 @@ public class JobTests : GameTest
     {
         Play(before: () =>
         {
-            Find<AsteroidsSpawnController>().maxTimeToSpawn = 0.5f;
             Find<ScoreEventsManager>().maxScoreInPool = 10;
+            Ship.fuel = 1000f; // for the waves below
         });
         var panel = Find<ScoreEventsManager>().pnlScoreAsteroids;
         for (int i = 0; i < 10 && !panel.activeSelf; i++)
@@ -198,6 +204,23 @@ public class JobTests : GameTest
         Assert.Equal("+ " + score, panel.GetComponent<ScoreWonPanel>().txtScore.text);
         Run(2.5f);
         Assert.False(panel.activeSelf);
+
+        // The waves on the scene's own values: waveSize asteroids within a second, on one side, then the other.
+        Find<AsteroidsSpawnController>().StopWave(); // no ship shoots here: the single asteroids would fill their pool
+        var waves = Find<WaveSpawnController>();
+        var active = new HashSet<Asteroid>();
+        var came = new List<(float time, float x)>();
+        foreach (var side in new[] { SpawnPositionPositions.Right, SpawnPositionPositions.Left })
+        {
+            Run(90f, () =>
+            {
+                var now = All<Asteroid>();
+                came.AddRange(now.Where(a => !active.Contains(a)).Select(a => (Time.time, a.transform.position.x)));
+                active = new HashSet<Asteroid>(now);
+                return waves.wavePosition != side;
+            });
+            Assert.True(came.Count(a => a.time > Time.time - 1f && a.x > 0 == (side == SpawnPositionPositions.Right)) >= waves.waveSize);
+        }
     }
 
     [Fact]

@@ -1,5 +1,7 @@
 using Assets.Scripts.ItemsScripts;
 using Assets.Scripts.ItemsScripts.Damage.Enemies;
+using Assets.Scripts.VFX.Explosions;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -53,7 +55,26 @@ namespace Assets.Scripts
             if (bullet != null && !this.isDead)
             {
                 bullet.DestroyOnShot();
-                this.PlayDead(bullet.gameObject);
+
+                if (bullet is IExplosiveItem)
+                {
+                    // A missile's own rules look for its target alive in this same trigger pass: dead after it.
+                    StartCoroutine(this.ShotDown(bullet.gameObject));
+                }
+                else
+                {
+                    this.PlayDead(bullet.gameObject);
+                }
+            }
+        }
+
+        private IEnumerator ShotDown(GameObject sender)
+        {
+            yield return null;
+
+            if (!this.isDead)
+            {
+                this.PlayDead(sender);
             }
         }
     }

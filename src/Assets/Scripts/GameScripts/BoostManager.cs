@@ -9,6 +9,8 @@ namespace Assets.Scripts.GameScripts
     {
         public static BoostManager Instance { get; private set; }
 
+        private Coroutine endBoost;
+
         void Awake()
         {
             Instance = this;
@@ -16,7 +18,9 @@ namespace Assets.Scripts.GameScripts
 
         public void BoostEvent(float time, GameBoosterStates state)
         {
-            StartCoroutine(EndBoost(time, state));
+            // A later pickup starts the time again: the speed is back to normal after the last one.
+            StopCoroutine(this.endBoost);
+            this.endBoost = StartCoroutine(EndBoost(time, state));
         }
 
         IEnumerator EndBoost(float time, GameBoosterStates state)
