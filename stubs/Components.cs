@@ -6,22 +6,20 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.Events;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        float? aspectSet;
         public float orthographicSize = 5;
-        public float aspect { get => aspectSet ?? Screen.width / (float)Screen.height; set => aspectSet = value; }
+        public float aspect => Screen.width / (float)Screen.height;
 
         public static Camera main
         {
             get
             {
                 foreach (var c in Engine.cameras)
-                    if (!c.destroyed && c.isEnabled && c.go.tag == "MainCamera" && c.go.activeInHierarchy) return c;
+                    if (!c.destroyed && c.go.tag == "MainCamera" && c.go.activeInHierarchy) return c;
                 return null;
             }
         }
@@ -41,7 +39,7 @@ namespace UnityEngine
             get
             {
                 var s = transform.localScale;
-                return new Bounds(transform.position, new Vector3(size.x * Math.Abs(s.x), size.y * Math.Abs(s.y), 0));
+                return new Bounds(new Vector3(size.x * Math.Abs(s.x), size.y * Math.Abs(s.y), 0));
             }
         }
     }
@@ -84,8 +82,7 @@ namespace UnityEngine
 
         public void Play(string stateName) => Play(stateName, -1);
         public void Play(string stateName, int layer) { this.stateName = stateName; stateHash = StringToHash(stateName); }
-        public void Play(int stateNameHash) => Play(stateNameHash, -1);
-        public void Play(int stateNameHash, int layer) { stateName = null; stateHash = stateNameHash; }
+        public void Play(int stateNameHash) { stateName = null; stateHash = stateNameHash; }
 
         public void SetTrigger(string name) => SetBool(name, true);
         public void SetBool(string name, bool value)
@@ -198,7 +195,7 @@ namespace UnityEngine.Events
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public struct Scene
     {
@@ -217,12 +214,8 @@ namespace UnityEngine.SceneManagement
 // clock, then loads the scene through SceneManager; no drawing.
 public static class Initiate
 {
-    internal static bool fading;
-
     public static void Fade(string scene, UnityEngine.Color color, float time)
     {
-        if (fading) { UnityEngine.Debug.Log("Already Fading"); return; }
-        fading = true;
         var fader = new UnityEngine.GameObject("Fader").AddComponent<InitiateFader>();
         fader.StartCoroutine(fader.Run(scene, time));
     }
@@ -235,6 +228,4 @@ internal sealed class InitiateFader : UnityEngine.MonoBehaviour
         yield return new UnityEngine.WaitForSeconds(time);
         UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
     }
-
-    void OnDestroy() => Initiate.fading = false;
 }

@@ -21,7 +21,6 @@ namespace UnityEngine
         }
 
         public int GetInstanceID() => id;
-        public override string ToString() => name;
 
         internal static bool Dead(Object o) => o is null || o.destroyed;
         public static bool operator ==(Object a, Object b)
@@ -30,7 +29,6 @@ namespace UnityEngine
             return da || db ? da && db : ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public static implicit operator bool(Object o) => !Dead(o);
         public override bool Equals(object other) => other is Object o ? this == o : other is null && destroyed;
         public override int GetHashCode() => id;
 
@@ -96,10 +94,9 @@ namespace UnityEngine
             if (!isAsset && !destroyed) Engine.Refresh(this);
         }
 
-        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
-        public Component AddComponent(Type type)
+        public T AddComponent<T>() where T : Component
         {
-            var c = (Component)Activator.CreateInstance(type, true);
+            var c = (T)Activator.CreateInstance(typeof(T), true);
             Engine.Attach(this, c, true);
             return c;
         }
@@ -154,20 +151,7 @@ namespace UnityEngine
         internal virtual void AfterCopy() { }
     }
 
-    public class Behaviour : Component
-    {
-        internal bool isEnabled = true;
-        public bool enabled
-        {
-            get => isEnabled;
-            set
-            {
-                if (isEnabled == value) return;
-                isEnabled = value;
-                if (this is MonoBehaviour mb) Engine.RefreshBehaviour(mb);
-            }
-        }
-    }
+    public class Behaviour : Component { }
 
     public class MonoBehaviour : Behaviour
     {
@@ -203,13 +187,11 @@ namespace UnityEngine
 
         public void SetParent(Transform newParent)
         {
-            for (var t = newParent; t is not null; t = t.parentT) if (t == (object)this) return;
             var world = position;
             parentT?.children.Remove(this);
             parentT = newParent;
             newParent?.children.Add(this);
             position = world;
-            if (newParent is not null && newParent.go.isAsset && !go.isAsset) Engine.MakeAsset(go);
             if (!go.isAsset && !go.destroyed) Engine.Refresh(go);
         }
 
@@ -242,7 +224,6 @@ namespace UnityEngine
         internal bool done, timed;
         internal int frame;       // resumes no earlier than this frame
         internal double dueTime;  // and, when timed, no earlier than this clock
-        internal Coroutine waitFor;
     }
 
     [AttributeUsage(AttributeTargets.Field)]

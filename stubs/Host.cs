@@ -29,7 +29,7 @@ namespace UnityEngine
         static readonly List<MonoBehaviour> startQueue = new List<MonoBehaviour>();
         static readonly List<Coroutine> routines = new List<Coroutine>();
         static readonly List<Object> toDestroy = new List<Object>();
-        static HashSet<long> pairs = new HashSet<long>(PairHash.Instance), pairsNow = new HashSet<long>(PairHash.Instance);
+        static HashSet<long> pairs = new HashSet<long>(), pairsNow = new HashSet<long>();
         static readonly List<Collider2D> enters = new List<Collider2D>();
         static bool inStep, loading, purge;
         static string pendingLoad;
@@ -38,7 +38,6 @@ namespace UnityEngine
         // ---- frame loop ----
         internal static void Step(float dt)
         {
-            if (inStep) throw new InvalidOperationException("Host.Step called inside a frame");
             inStep = true;
             try
             {
@@ -88,7 +87,6 @@ namespace UnityEngine
                 clock = 0;
                 Time.deltaTime = 0;
                 Time.frameCount = 0;
-                Initiate.fading = false;
             }
         }
 
@@ -108,16 +106,10 @@ namespace UnityEngine
             }
         }
 
-        static MonoBehaviour[] buffer = new MonoBehaviour[256];
         static void RunMessages(bool late)
         {
-            int n = behaviours.Count;
-            if (buffer.Length < n) buffer = new MonoBehaviour[n * 2];
-            behaviours.CopyTo(buffer);
-            for (int i = 0; i < n; i++)
+            foreach (var mb in behaviours.ToArray())
             {
-                var mb = buffer[i];
-                buffer[i] = null;
                 var action = late ? mb.lateUpdate : mb.update;
                 if (action != null && mb.started && mb.live && !mb.destroyed)
                     Call(action, mb, late ? "LateUpdate" : "Update");
@@ -135,7 +127,7 @@ namespace UnityEngine
             for (int k = 0; k < messageNames.Length; k++)
                 for (var t = type; found[k] == null && t != typeof(MonoBehaviour); t = t.BaseType)
                     foreach (var m in t.GetMethods(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-                        if (m.Name == messageNames[k] && !m.IsAbstract && (m.GetParameters().Length == 0
+                        if (m.Name == messageNames[k] && !m.IsAbstract && (k != 7 && m.GetParameters().Length == 0
                             || k == 7 && m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType.IsAssignableFrom(typeof(Collider2D))))
                         { found[k] = m; break; }
             return messageCache[type] = found;
@@ -144,8 +136,7 @@ namespace UnityEngine
         static Action Bind(MonoBehaviour mb, MethodInfo m)
         {
             if (m == null) return null;
-            if (m.ReturnType == typeof(void)) return (Action)Delegate.CreateDelegate(typeof(Action), mb, m);
-            return () => { if (m.Invoke(mb, null) is IEnumerator e) mb.StartCoroutine(e); };
+            return (Action)Delegate.CreateDelegate(typeof(Action), mb, m);
         }
 
         static void BindMessages(MonoBehaviour mb)
@@ -156,10 +147,7 @@ namespace UnityEngine
             mb.onDisable = Bind(mb, ms[5]); mb.onDestroy = Bind(mb, ms[6]);
             var t = ms[7];
             if (t == null) mb.trigger = null;
-            else if (t.GetParameters().Length == 1 && t.ReturnType == typeof(void))
-                mb.trigger = (Action<Collider2D>)Delegate.CreateDelegate(typeof(Action<Collider2D>), mb, t);
-            else if (t.GetParameters().Length == 1) mb.trigger = c => t.Invoke(mb, new object[] { c });
-            else { var a = Bind(mb, t); mb.trigger = c => a(); }
+            else mb.trigger = (Action<Collider2D>)Delegate.CreateDelegate(typeof(Action<Collider2D>), mb, t);
         }
 
         internal static void Call(Action action, Object ctx, string what)
@@ -193,19 +181,6 @@ namespace UnityEngine
             else if (c is Camera cam) cameras.Add(cam);
         }
 
-        internal static void MakeAsset(GameObject go)
-        {
-            go.isAsset = true;
-            scene.Remove(go);
-            foreach (var c in go.components)
-            {
-                if (c is MonoBehaviour mb) { behaviours.Remove(mb); StopAll(mb); }
-                else if (c is Collider2D col) colliders.Remove(col);
-                else if (c is Camera cam) cameras.Remove(cam);
-            }
-            foreach (var child in go.transform.children) MakeAsset(child.go);
-        }
-
         internal static void Refresh(GameObject go)
         {
             RefreshObject(go);
@@ -234,16 +209,11 @@ namespace UnityEngine
                     if (mb.awake != null) Call(mb.awake, mb, "Awake");
                     if (mb.destroyed || !go.activeInHierarchy) return;
                 }
-                if (mb.isEnabled && !mb.live)
+                if (!mb.live)
                 {
                     mb.live = true;
                     if (!mb.started && !mb.startQueued) { mb.startQueued = true; startQueue.Add(mb); }
                     if (mb.onEnable != null) Call(mb.onEnable, mb, "OnEnable");
-                }
-                else if (!mb.isEnabled && mb.live)
-                {
-                    mb.live = false;
-                    if (mb.onDisable != null) Call(mb.onDisable, mb, "OnDisable");
                 }
             }
             else
@@ -261,11 +231,6 @@ namespace UnityEngine
         internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine)
         {
             if (routine == null) throw new NullReferenceException("routine is null");
-            if (mb.destroyed || !mb.go.activeInHierarchy)
-            {
-                Debug.LogError($"Coroutine couldn't be started because the game object '{mb.name}' is inactive!");
-                return null;
-            }
             var c = new Coroutine { owner = mb, routine = routine };
             mb.routines.Add(c);
             routines.Add(c);
@@ -281,13 +246,11 @@ namespace UnityEngine
             if (c.done) return;
             if (!more) { Finish(c); return; }
             c.frame = Time.frameCount + 1;
-            c.waitFor = null;
             c.timed = false;
             switch (c.routine.Current)
             {
                 case WaitForSeconds w: c.timed = true; c.dueTime = clock + w.seconds; break;
                 case WaitForSecondsRealtime w: c.timed = true; c.dueTime = clock + w.seconds; break;
-                case Coroutine other: c.waitFor = other; break;
             }
         }
 
@@ -296,8 +259,7 @@ namespace UnityEngine
             var batch = routines.ToArray();
             foreach (var c in batch)
             {
-                if (c.done || Time.frameCount < c.frame || c.timed && clock < c.dueTime - 1e-6
-                    || c.waitFor != null && !c.waitFor.done) continue;
+                if (c.done || Time.frameCount < c.frame || c.timed && clock < c.dueTime - 1e-6) continue;
                 if (c.owner.destroyed || !c.owner.go.activeInHierarchy) { Finish(c); continue; }
                 Advance(c);
             }
@@ -325,7 +287,7 @@ namespace UnityEngine
             int n = 0;
             foreach (var c in colliders)
             {
-                if (c.destroyed || !c.isEnabled || !c.go.activeInHierarchy) continue;
+                if (c.destroyed || !c.go.activeInHierarchy) continue;
                 if (n == active.Length)
                 {
                     Array.Resize(ref active, n * 2); Array.Resize(ref px, n * 2); Array.Resize(ref py, n * 2);
@@ -362,13 +324,6 @@ namespace UnityEngine
             enters.Clear();
         }
 
-        sealed class PairHash : IEqualityComparer<long> // long's own hash (a ^ b) collides for near ids
-        {
-            internal static readonly PairHash Instance = new PairHash();
-            public bool Equals(long x, long y) => x == y;
-            public int GetHashCode(long k) => (int)((ulong)(k * -7046029254386353131L) >> 32);
-        }
-
         static void SendTrigger(Collider2D self, Collider2D other)
         {
             if (self.destroyed || other.destroyed || !self.go.activeInHierarchy) return;
@@ -391,26 +346,17 @@ namespace UnityEngine
             {
                 var batch = toDestroy.ToArray();
                 toDestroy.Clear();
-                foreach (var o in batch) DestroyNow(o);
+                foreach (GameObject go in batch) DestroyNow(go);
             }
             Purge();
         }
 
-        static void DestroyNow(Object o)
+        static void DestroyNow(GameObject go)
         {
-            if (o.destroyed) return;
-            if (o is GameObject go)
-            {
-                go.transform.parentT?.children.Remove(go.transform);
-                go.transform.parentT = null;
-                DestroyTree(go);
-            }
-            else if (o is Component c && !(c is Transform))
-            {
-                c.go.components.Remove(c);
-                DestroyComponent(c);
-            }
-            else o.destroyed = true;
+            if (go.destroyed) return;
+            go.transform.parentT?.children.Remove(go.transform);
+            go.transform.parentT = null;
+            DestroyTree(go);
         }
 
         static void DestroyTree(GameObject go)
@@ -482,8 +428,7 @@ namespace UnityEngine
         internal static T Instantiate<T>(T original, Vector3? position) where T : Object
         {
             if (Object.Dead(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-            var root = original as GameObject ?? (original as Component)?.go
-                ?? throw new ArgumentException("Instantiate needs a GameObject or a Component");
+            var root = original as GameObject;
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             var pairsToCopy = new List<Component>();
             var copy = CopyTree(root, null, map, pairsToCopy);
@@ -527,7 +472,6 @@ namespace UnityEngine
                 fieldCache[type] = fields = list.ToArray();
             }
             foreach (var f in fields) f.SetValue(dst, CopyValue(f.GetValue(src), map));
-            if (src is Behaviour b) ((Behaviour)dst).isEnabled = b.isEnabled;
             dst.AfterCopy();
         }
 

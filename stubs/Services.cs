@@ -7,10 +7,10 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
-    public enum PurchaseProcessingResult { Complete, Pending }
-    public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+    public enum ProductType { NonConsumable }
+    public enum PurchaseProcessingResult { Complete }
+    public enum PurchaseFailureReason { PaymentDeclined }
+    public enum InitializationFailureReason { }
 
     public interface IPurchasingModule { }
     public interface IExtensionProvider { }
@@ -25,19 +25,16 @@ namespace UnityEngine.Purchasing
         public const string Name = "GooglePlay";
     }
 
-    public class IDs : IEnumerable<KeyValuePair<string, string>>
+    public class IDs : IEnumerable
     {
-        readonly List<KeyValuePair<string, string>> ids = new List<KeyValuePair<string, string>>();
-        public void Add(string id, string store) => ids.Add(new KeyValuePair<string, string>(store, id));
-        public IEnumerator<KeyValuePair<string, string>> GetEnumerator() => ids.GetEnumerator();
-        IEnumerator IEnumerable.GetEnumerator() => ids.GetEnumerator();
+        public void Add(string id, string store) { }
+        IEnumerator IEnumerable.GetEnumerator() { yield break; }
     }
 
     public class ProductDefinition
     {
         public string id { get; }
-        public ProductType type { get; }
-        public ProductDefinition(string id, ProductType type) { this.id = id; this.type = type; }
+        public ProductDefinition(string id) { this.id = id; }
     }
 
     public class Product
@@ -80,7 +77,7 @@ namespace UnityEngine.Purchasing
         public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest) => new ConfigurationBuilder();
         public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
         {
-            products.Add(new ProductDefinition(id, type));
+            products.Add(new ProductDefinition(id));
             return this;
         }
     }
@@ -104,7 +101,6 @@ namespace UnityEngine.Purchasing
             public void InitiatePurchase(string productId)
             {
                 var product = products.WithID(productId);
-                if (product == null) { listener.OnPurchaseFailed(null, PurchaseFailureReason.ProductUnavailable); return; }
                 if (!testApprovesNextPurchase) { listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined); return; }
                 testApprovesNextPurchase = false;
                 product.hasReceipt = true;
@@ -124,7 +120,6 @@ namespace GooglePlayGames
         public void UnlockAchievement(string achievementId, Action<bool> callback)
         {
             unlocked.Add(achievementId);
-            callback?.Invoke(true);
         }
     }
 }
