@@ -38,7 +38,6 @@ public static class Program
             }
         }
 
-        PlayerPrefs.path = Environment.GetEnvironmentVariable("UNITY_PLAYERPREFS") ?? "game.playerprefs";
         Random.InitState(seed);
         Scenes.Register();
         string loaded = null;

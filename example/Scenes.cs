@@ -222,7 +222,7 @@ public static class Scenes
         level.wavesMessagePanel = wavesPanel;
         level.items = new List<GameObject> { WaveSystem("WaveSytemManagerSpawn", warning, explosion, spawners) };
 
-        // Last, so that its Start (which starts the level) comes after the spawners' own Start.
+        // Its Start starts the level a frame later (GameController.StartLevel), once the spawners have run their own Start.
         var controllerObject = new GameObject("GameController");
         controllerObject.AddComponent<GameController>();
         foreach (var spawner in spawners)
@@ -253,8 +253,8 @@ public static class Scenes
         droneGun.attachedChild = false;
         var pirate = drone.AddComponent<PirateDrone>();
         pirate.score = 20;
-        pirate.animator = Anim(drone, "Normal");
-        pirate.moveItemBase = Move(drone, 3f, 3f);
+        Anim(drone, "Normal");
+        Move(drone, 3f, 3f);
 
         var boss = Host.Prefab("PirateBoss");
         Sprite(boss, 4f, 2.5f);
@@ -275,8 +275,7 @@ public static class Scenes
         bossGun.cannons = new[] { new Vector2(-1.2f, -1.1f), new Vector2(1.2f, -1.1f) };
         var pirateBoss = boss.AddComponent<PirateBoss>();
         pirateBoss.score = 200;
-        pirateBoss.animator = bossAnimator;
-        pirateBoss.moveItemBase = Move(boss, 2f, 2f);
+        Move(boss, 2f, 2f);
         pirateBoss.endPosition = new Vector2(0f, 6f);
         pirateBoss.droneType = drone;
         pirateBoss.explosionPrefab = explosion;
@@ -323,8 +322,8 @@ public static class Scenes
         asteroid.identityName = name;
         asteroid.probability = probability;
         asteroid.score = score;
-        asteroid.animator = Anim(prefab, "IDLE");
-        asteroid.moveItemBase = Move(prefab, 2f, 4f);
+        Anim(prefab, "IDLE");
+        Move(prefab, 2f, 4f);
         prefab.AddComponent<DamageItem>().audioClip = new AudioClip("Crash"); // its parent Asteroid dies on the ship
         return prefab;
     }
@@ -381,7 +380,7 @@ public static class Scenes
         return prefab;
     }
 
-    // The explosion animation's last frame calls StartFade (an animation event); ExplosionEvent stands for it.
+    // ExplosionEvent calls StartFade once the explosion is shown (its Start), standing for the animation's event.
     private static GameObject Explosion(string name)
     {
         var prefab = Host.Prefab(name);

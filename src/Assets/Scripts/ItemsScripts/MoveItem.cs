@@ -29,7 +29,7 @@ namespace Assets.Scripts.ItemsScripts
         {
             var limits = CurrentGameStatus.Instance.MainCameraLimits;
             SpriteRenderer sprite = GetComponent<SpriteRenderer>();
-            float extentY = sprite != null ? sprite.bounds.extents.y : 0f;
+            float extentY = sprite.bounds.extents.y;
             float y = this.transform.position.y;
 
             if ((this.axisMove.y < 0 && y + extentY < limits.MinY) || (this.axisMove.y > 0 && y - extentY > limits.MaxY))

@@ -20,7 +20,7 @@ namespace Assets.Scripts.ItemsScripts.Damage.Enemies.Pirates
             var spawnPosition = (SpawnPositionPositions)parameters["spawnPosition"];
             var limits = CurrentGameStatus.Instance.MainCameraLimits;
             SpriteRenderer sprite = GetComponent<SpriteRenderer>();
-            float extentX = sprite != null ? sprite.bounds.extents.x : 0f;
+            float extentX = sprite.bounds.extents.x;
 
             float x = spawnPosition == SpawnPositionPositions.Left ? limits.MinX - extentX : limits.MaxX + extentX;
             float y = Random.Range((limits.MinY + limits.MaxY) / 2, limits.MaxY);
