@@ -295,11 +295,15 @@ public static class Scenes
         };
         var asteroids = Spawner<AsteroidsSpawnController>("AsteroidsSpawnController", spawners, wave.gameObject);
         asteroids.items = asteroidTypes;
-        asteroids.quantityPerItem = 16; // the scene's pool: enough for the fastest spawn rate
+        // The scene's pools, never used up by a ship that doesn't fire: the slowest asteroid (2 units/s) takes
+        // 10.6 s to cross the 20-unit-high camera, so one every 0.4 s (the fastest rate) puts up to 27 of one kind
+        // on screen; a wave is 8 and the next starts 10.8 s later at the soonest, so two waves' worth, 16.
+        asteroids.quantityPerItem = 27;
         wave.asteroidsSpawnControllerPrefab = asteroids.gameObject;
 
         var waves = Spawner<WaveSpawnController>("WaveSpawnController", spawners, wave.gameObject);
         waves.items = asteroidTypes;
+        waves.quantityPerItem = 16;
         wave.waveSpawnControllerPrefab = waves.gameObject;
         return wave.gameObject;
     }

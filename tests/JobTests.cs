@@ -206,7 +206,6 @@ public class JobTests : GameTest
         Assert.False(panel.activeSelf);
 
         // The waves on the scene's own values: waveSize asteroids within a second, on one side, then the other.
-        Find<AsteroidsSpawnController>().StopWave(); // no ship shoots here: the single asteroids would fill their pool
         var waves = Find<WaveSpawnController>();
         var active = new HashSet<Asteroid>();
         var came = new List<(float time, float x)>();
@@ -221,6 +220,10 @@ public class JobTests : GameTest
             });
             Assert.True(came.Count(a => a.time > Time.time - 1f && a.x > 0 == (side == SpawnPositionPositions.Right)) >= waves.waveSize);
         }
+        // No ship shoots: the pools hold every asteroid on screen, up to the boss warning.
+        var warning = Find<WaveSytemManagerSpawn>().warningMessage;
+        Run(150f, () => warning.activeSelf);
+        Assert.True(warning.activeSelf);
     }
 
     [Fact]
