@@ -177,6 +177,10 @@ public class JobTests : GameTest
         Assert.Equal(1.5f, game.currentSpeedGame);
         Run(speed.speedMultiplerSecondTime - 0.2f);
         Assert.Equal(1.5f, game.currentSpeedGame);
+        Touching<Speed>(ShipAt); // a second one before the first ends: normal speed only after the last
+        Assert.Equal(2f, game.currentSpeedGame);
+        Run(speed.speedMultiplerSecondTime - 0.2f);
+        Assert.Equal(2f, game.currentSpeedGame);
         Run(0.4f);
         Assert.Equal((1f, GameBoosterStates.None), (game.currentSpeedGame, game.gameBoosterState));
     }

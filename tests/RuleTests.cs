@@ -136,21 +136,6 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void SpeedBoosters_Overlapping_NormalSpeedOnlyAfterTheLast()
-    {
-        Play(before: () => Boosters(typeof(Speed)));
-        var game = CurrentGameStatus.Instance;
-        var speed = Touching<Speed>(ShipAt);
-        Run(2f);
-        Touching<Speed>(ShipAt);
-        Assert.Equal(2f, game.currentSpeedGame);
-        Run(speed.speedMultiplerSecondTime - 0.2f);
-        Assert.Equal(2f, game.currentSpeedGame);
-        Run(0.4f);
-        Assert.Equal((1f, GameBoosterStates.None), (game.currentSpeedGame, game.gameBoosterState));
-    }
-
-    [Fact]
     public void Pickups_TouchedByNotTheShip_StayAndGiveNothing()
     {
         var ship = Play(5f, () => { Boosters(typeof(ShieldBooster)); Find<ScientificDataSpawnController>().timeSpawn = 0.5f; });
