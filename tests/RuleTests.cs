@@ -41,6 +41,8 @@ public class RuleTests : GameTest
         Assert.All(picks, p => Assert.False(p.activeSelf || spawner.items.Contains(p)));
         Assert.DoesNotContain(first, picks);
         Assert.Equal(spawner.items.Count, picks.Select(p => p.GetComponent<IProbabiltySpawn>().IdentityName).Distinct().Count());
+        var asteroids = Find<AsteroidsSpawnController>(); // weights 60 and 40: the whole range is drawn
+        Assert.InRange(Enumerable.Range(0, 2000).Count(_ => asteroids.GameObjectToSpawn().name.StartsWith("AsteroidB")), 760, 840);
     }
 
     [Fact]
@@ -60,7 +62,7 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void Weapon_ArmedRackRefusesPickups_UntilLaunched()
+    public void Weapon_ArmedRackOrHeldAmmoRefusesPickups_UntilUsed()
     {
         Play(before: () => Boosters(typeof(MissileItem), typeof(LaserBoost)));
         var weapon = Gun;
@@ -76,7 +78,10 @@ public class RuleTests : GameTest
         Run(1f);
         Assert.Equal(WeaponStatus.Normal, rack.status);
         Touching<LaserBoost>(ShipAt);
-        Assert.NotNull(weapon.specialAmmo);
+        var held = weapon.specialAmmo;
+        Assert.NotNull(held);
+        Assert.True(Touching<MissileItem>(ShipAt).gameObject.activeSelf && rack.status == WeaponStatus.Normal);
+        Assert.True(Touching<LaserBoost>(ShipAt).gameObject.activeSelf && weapon.specialAmmo == held);
     }
 
     [Fact]
@@ -120,7 +125,7 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void ScorePool_Fills_FullShowsPanelAndScores_Empties()
+    public void ScorePool_Fills_FullShowsPanelAndScores_KeepsLaterScores()
     {
         Play();
         var pool = ScoreEventsManager.Intance;
@@ -128,11 +133,12 @@ public class RuleTests : GameTest
         pool.SetScore(20);
         Assert.Equal((50, 0f), (pool.currentPool, GameController.score));
         Assert.False(pool.pnlScoreAsteroids.activeSelf);
-        pool.SetScore(10);
-        Assert.True(pool.pnlScoreAsteroids.activeSelf && GameController.score >= 50f);
+        pool.SetScore(10); // the score that finds the pool full is counted with it
+        Assert.True(pool.pnlScoreAsteroids.activeSelf && GameController.score == 60f);
+        pool.SetScore(5); // while the panel counts: kept for the next count
         Run(5f);
         Assert.False(pool.pnlScoreAsteroids.activeSelf);
-        Assert.Equal(0, pool.currentPool);
+        Assert.Equal((5, 60f), (pool.currentPool, GameController.score));
     }
 
     [Fact]

@@ -19,7 +19,10 @@ namespace Assets.Scripts.GameScripts
         public void BoostEvent(float time, GameBoosterStates state)
         {
             // A later pickup starts the time again: the speed is back to normal after the last one.
-            StopCoroutine(this.endBoost);
+            if (this.endBoost != null)
+            {
+                StopCoroutine(this.endBoost);
+            }
             this.endBoost = StartCoroutine(EndBoost(time, state));
         }
 

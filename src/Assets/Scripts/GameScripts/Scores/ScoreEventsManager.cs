@@ -48,13 +48,17 @@ namespace Assets.Scripts.GameScripts.Scores
                 {
                     canSetScore = false;
                     pnlScoreAsteroids.SetActive(true);
-                    StartCoroutine(SetScoreCoroutine(currentPool));
+                    StartCoroutine(SetScoreCoroutine(currentPool += score));
 
                 }
                 else
                 {
                     currentPool += score; 
                 }
+            }
+            else
+            {
+                currentPool += score; // counted once this count is over and the pool is full again
             }
         }
 
@@ -76,7 +80,7 @@ namespace Assets.Scripts.GameScripts.Scores
             } while (Convert.ToInt32(growth.CurrentValue) < Convert.ToInt32(exitScore));
 
             yield return new WaitForSeconds(wiatAfterHidden);
-            currentPool = 0;
+            currentPool -= score;
             canSetScore = true;
             pnlScore.Hidden(); 
         }

@@ -38,7 +38,7 @@ namespace Assets.Scripts.GameScripts.SpawnScripts.Probability
                 total += i.GetComponent<IProbabiltySpawn>().Probability;
             }
 
-            float randomPoint = Random.Range(0f, 0.9f) * total;
+            float randomPoint = Random.Range(0f, 1f) * total;
 
             for (int i = 0; i < items.Count; i++)
             {

@@ -4,6 +4,7 @@ using UnityEngine;
 
 namespace Assets.Scripts.ItemsScripts.Damage.Enemies
 {
+    [System.Serializable]
     public class DamageAnimState
     {
         public float percentage;

@@ -23,13 +23,15 @@ namespace Assets.Scripts.MainCharacter.Components.Weapons
         public static int weaponCoolDownHash = Animator.StringToHash("WeaponCoolDown");
         public static int overPowerHash = Animator.StringToHash("OverPower");
 
-        private Rect leftSecreen = new Rect(0,0,Screen.width/2,Screen.height);
-        private Rect rightSecreen = new Rect(Screen.width/2,0, Screen.width/2, Screen.height);
+        private Rect leftSecreen;
+        private Rect rightSecreen;
 
 
         // Start is called before the first frame update
         void Start()
         {
+            leftSecreen = new Rect(0,0,Screen.width/2,Screen.height);
+            rightSecreen = new Rect(Screen.width/2,0, Screen.width/2, Screen.height);
             standarAmmo.GetComponent<StandarAmmo>().Recharge(false);
             missileRack = new MissilesRacksFactory().Create(GetComponentInParent<UserMainShip>().transform);
         }
@@ -163,7 +165,7 @@ namespace Assets.Scripts.MainCharacter.Components.Weapons
         {
             SpecialAmmoBase special = specialAmmo == null ? null : specialAmmo.GetComponent<SpecialAmmoBase>();
             StandarMissileRack rack = missileRack.GetComponent<StandarMissileRack>();
-            return special == null && missileRack == null || rack.status != WeaponStatus.Armed;
+            return special == null && (missileRack == null || rack.status != WeaponStatus.Armed);
         }
     }
 }
