@@ -21,7 +21,7 @@ public class UserMainShip : MonoBehaviour
     private static int gameOverHash = Animator.StringToHash("AtlasCharacter_DMG");
 
     public delegate void ShowFuelMessage(bool show);
-    public static ShowFuelMessage ShowFuelMessageHanlder;
+    public static ShowFuelMessage ShowFuelMessageHandler;
     public static ChangeAnimation ChangeAnimationHandler;
     private Shield shield;
     public GameObject weapon;
@@ -33,7 +33,7 @@ public class UserMainShip : MonoBehaviour
     void Awake()
     {
         layerAnimId = animator.GetLayerIndex("BaseLayer");
-        ShowFuelMessageHanlder = new ShowFuelMessage(OnShowFuelMessage);
+        ShowFuelMessageHandler = new ShowFuelMessage(OnShowFuelMessage);
         ChangeAnimationHandler = new ChangeAnimation(OnChangeAnimation);
     }
 
@@ -70,13 +70,13 @@ public class UserMainShip : MonoBehaviour
         }
     }
 
-    private void OnSetAnimation(int nextAnimmation, string parameter)
+    private void OnSetAnimation(int nextAnimation, string parameter)
     {
         if (animator == null)
             return;
 
         int currentAnimationHash = animator.GetCurrentAnimatorStateInfo(layerAnimId).shortNameHash;
-        if (currentAnimationHash != nextAnimmation)
+        if (currentAnimationHash != nextAnimation)
         {
             animator.SetBool(parameter, true);
             animator.parameters.Where(x => x.name != parameter).ToList().ForEach(c =>

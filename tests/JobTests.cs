@@ -97,11 +97,11 @@ public class JobTests : GameTest
         var rock = Touching<Asteroid>(Above(3f));
         Host.Touch(Left);
         Host.Step(Frame);
-        Assert.Equal(Weapon.weaponOlverloadHash, State(cooldown));
+        Assert.Equal(Weapon.weaponOverloadHash, State(cooldown));
         Run(0.5f);
         Assert.True(rock.isDead);
         Assert.Equal(1, GameData.AsteroidsDestroyed);
-        Assert.Equal(rock.score, ScoreEventsManager.Intance.currentPool);
+        Assert.Equal(rock.score, ScoreEventsManager.Instance.currentPool);
         Assert.Equal(2, All<Bullet>().Select(b => b.transform.position.x).Distinct().Count());
         Run(3f);
         Assert.Equal(Weapon.weaponCoolDownHash, State(cooldown));

@@ -128,7 +128,7 @@ public class RuleTests : GameTest
     public void ScorePool_Fills_FullShowsPanelAndScores_KeepsLaterScores()
     {
         Play();
-        var pool = ScoreEventsManager.Intance;
+        var pool = ScoreEventsManager.Instance;
         pool.SetScore(30);
         pool.SetScore(20);
         Assert.Equal((50, 0f), (pool.currentPool, GameController.score));

@@ -11,7 +11,7 @@ namespace Assets.Scripts
             if (sender.GetComponent<Bullet>() != null)
             {
                 GameData.AddEnemyData();
-                ScoreEventsManager.Intance.SetScore(this.score);
+                ScoreEventsManager.Instance.SetScore(this.score);
             }
             base.PlayDead(sender);
         }

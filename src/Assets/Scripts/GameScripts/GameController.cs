@@ -11,7 +11,7 @@ namespace Assets.Scripts.GameScripts
 
         public static float score;
         public static float timeToStart;
-        public static event ChangeGameState OnChangeGameStateHanlder;
+        public static event ChangeGameState OnChangeGameStateHandler;
 
         public event EventHandler BossSpawnEvent;
 
@@ -44,9 +44,9 @@ namespace Assets.Scripts.GameScripts
         {
             CurrentGameStatus.Instance.gameState = state;
 
-            if (OnChangeGameStateHanlder != null)
+            if (OnChangeGameStateHandler != null)
             {
-                OnChangeGameStateHanlder();
+                OnChangeGameStateHandler();
             }
 
             if (state == GameStates.GameOver)

@@ -21,7 +21,7 @@ namespace Assets.Scripts.UI
 
         private void Awake()
         {
-            GameController.OnChangeGameStateHanlder += ShowPanel;
+            GameController.OnChangeGameStateHandler += ShowPanel;
             gameObject.SetActive(false);
         }
 
@@ -59,7 +59,7 @@ namespace Assets.Scripts.UI
 
         private void OnDestroy()
         {
-            GameController.OnChangeGameStateHanlder -= ShowPanel;
+            GameController.OnChangeGameStateHandler -= ShowPanel;
         }
     }
 }

@@ -37,9 +37,9 @@ namespace Assets.Scripts.GameScripts.MovementScripts
 
         protected virtual void DirectionControl()
         {
-            Vector2 moveMent = new Vector2(Input.acceleration.x, 0);
-            moveMent.x *= Time.deltaTime * speedLimitedX;
-            transform.Translate(moveMent);
+            Vector2 movement = new Vector2(Input.acceleration.x, 0);
+            movement.x *= Time.deltaTime * speedLimitedX;
+            transform.Translate(movement);
             transform.position = new Vector2(Mathf.Clamp(transform.position.x, -xScreenLimited, xScreenLimited), transform.position.y);
         }
 
@@ -58,13 +58,13 @@ namespace Assets.Scripts.GameScripts.MovementScripts
             if (percentageFuel <= 0.15 && fuelStatus == FuelStatus.HalfTank)
             {
                 fuelStatus = FuelStatus.Low;
-                UserMainShip.ShowFuelMessageHanlder(true);
+                UserMainShip.ShowFuelMessageHandler(true);
                 BoostEvent(typeof(Fuel));
             }
             else if (percentageFuel <= 0.5 && fuelStatus == FuelStatus.Normal)
             {
                 fuelStatus = FuelStatus.HalfTank;
-                UserMainShip.ShowFuelMessageHanlder(true);
+                UserMainShip.ShowFuelMessageHandler(true);
                 BoostEvent(typeof(Fuel));
             }
         }    
@@ -74,7 +74,7 @@ namespace Assets.Scripts.GameScripts.MovementScripts
             float chargeFuel = currentFuel + fuel;
             this.currentFuel = chargeFuel >= this.totalFuel ? this.totalFuel : chargeFuel;
             fuelStatus = FuelStatus.Normal;
-            UserMainShip.ShowFuelMessageHanlder(false);
+            UserMainShip.ShowFuelMessageHandler(false);
         }
 
     }

@@ -9,7 +9,7 @@ namespace Assets.Scripts.GameScripts.Scores
 
     public class ScoreEventsManager : MonoBehaviour
     {
-        private static ScoreEventsManager intance;
+        private static ScoreEventsManager instance;
         private bool canSetScore = true;
         public int maxScoreInPool = 50;
         public float wiatAfterHidden = 2;
@@ -18,20 +18,20 @@ namespace Assets.Scripts.GameScripts.Scores
         
         public GameObject pnlScoreAsteroids;
 
-        public static ScoreEventsManager Intance
+        public static ScoreEventsManager Instance
         {
             get
             {
-                if (intance == null)
+                if (instance == null)
                 {
-                    intance = FindObjectOfType<ScoreEventsManager>();
-                    if (intance == null)
+                    instance = FindObjectOfType<ScoreEventsManager>();
+                    if (instance == null)
                     {
-                        var instanceObject = new GameObject("ScoreEventsManager8");
-                        intance = instanceObject.AddComponent<ScoreEventsManager>();
+                        var instanceObject = new GameObject("ScoreEventsManager");
+                        instance = instanceObject.AddComponent<ScoreEventsManager>();
                     }
                 }
-                return intance;
+                return instance;
             }
         }
 

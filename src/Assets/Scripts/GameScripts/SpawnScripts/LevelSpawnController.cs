@@ -30,7 +30,7 @@ namespace Assets.Scripts.GameScripts.SpawnScripts
             base.Start();
 
             wavesMessagePanel.SetActive(false);
-            GameController.OnChangeGameStateHanlder += GameController_OnChangeGameStateHanlder;
+            GameController.OnChangeGameStateHandler += GameController_OnChangeGameStateHandler;
         }
 
         public void StarLevel()
@@ -61,10 +61,10 @@ namespace Assets.Scripts.GameScripts.SpawnScripts
             DeletesAllEnemies();
             currentStartWave.BossDeath -= StartWave_BossDeath;
             currentStartWave.gameObject.SetActive(false);
-            StartCoroutine(StaringNewWave());
+            StartCoroutine(StartingNewWave());
         }
 
-        IEnumerator StaringNewWave()
+        IEnumerator StartingNewWave()
         {
             txtCurrentWaves.text = completedWaves.ToString();
             wavesMessagePanel.SetActive(true);
@@ -87,7 +87,7 @@ namespace Assets.Scripts.GameScripts.SpawnScripts
             }
         }
 
-        private void GameController_OnChangeGameStateHanlder()
+        private void GameController_OnChangeGameStateHandler()
         {
             GameData.SetTopWaves(completedWaves);
             txtCountWaves.text = completedWaves.ToString();
@@ -96,7 +96,7 @@ namespace Assets.Scripts.GameScripts.SpawnScripts
 
         private void OnDestroy()
         {
-            GameController.OnChangeGameStateHanlder -= GameController_OnChangeGameStateHanlder;
+            GameController.OnChangeGameStateHandler -= GameController_OnChangeGameStateHandler;
         }
     }
 }

@@ -25,7 +25,7 @@ namespace Assets.Scripts.ItemsScripts.Damage
             if (sender.GetComponent<Bullet>() != null)
             {
                 GameData.AddAsteroidDestroyed();
-                ScoreEventsManager.Intance.SetScore(this.score);
+                ScoreEventsManager.Instance.SetScore(this.score);
             }
             GetComponent<MoveItem>().speed = 0.5f;
             base.PlayDead(sender);

@@ -19,19 +19,19 @@ namespace Assets.Scripts.MainCharacter.Components.Weapons
         public GameObject missileRack;
         public GameObject weaponCooldown;
         private float lastShoot = -1;
-        public static int weaponOlverloadHash = Animator.StringToHash("WeaponOlverload");
+        public static int weaponOverloadHash = Animator.StringToHash("WeaponOlverload");
         public static int weaponCoolDownHash = Animator.StringToHash("WeaponCoolDown");
         public static int overPowerHash = Animator.StringToHash("OverPower");
 
-        private Rect leftSecreen;
-        private Rect rightSecreen;
+        private Rect leftScreen;
+        private Rect rightScreen;
 
 
         // Start is called before the first frame update
         void Start()
         {
-            leftSecreen = new Rect(0,0,Screen.width/2,Screen.height);
-            rightSecreen = new Rect(Screen.width/2,0, Screen.width/2, Screen.height);
+            leftScreen = new Rect(0,0,Screen.width/2,Screen.height);
+            rightScreen = new Rect(Screen.width/2,0, Screen.width/2, Screen.height);
             standarAmmo.GetComponent<StandarAmmo>().Recharge(false);
             missileRack = new MissilesRacksFactory().Create(GetComponentInParent<UserMainShip>().transform);
         }
@@ -44,12 +44,12 @@ namespace Assets.Scripts.MainCharacter.Components.Weapons
                 Touch touch = Input.GetTouch(0);
                 Vector2 touchPosition = touch.position;
 
-                if (leftSecreen.Contains(touchPosition))
+                if (leftScreen.Contains(touchPosition))
                 {
                     StandarFire();
                 }
 
-                if (rightSecreen.Contains(touchPosition))
+                if (rightScreen.Contains(touchPosition))
                 {
                     SpecialFire();
                 }
@@ -117,7 +117,7 @@ namespace Assets.Scripts.MainCharacter.Components.Weapons
             if (ammo != null && ammo.stats.canFire && CanStandarFire())
             {
                 var weaponAnimationController = weaponCooldown.GetComponent<Animator>();
-                weaponAnimationController.Play(weaponOlverloadHash);
+                weaponAnimationController.Play(weaponOverloadHash);
                 ammo.cannonAnimator = weaponAnimationController;
                 lastShoot = 0;
 

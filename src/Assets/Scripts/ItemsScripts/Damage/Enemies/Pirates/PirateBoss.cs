@@ -30,10 +30,10 @@ namespace Assets.Scripts.ItemsScripts.Damage.Enemies.Pirates
             base.Awake();
             this.moveItemBase = gameObject.GetComponent<MoveItemBase>();
             shootingEnemy = gameObject.GetComponent<MultiCannonShootingEnemy>();
-            shootingEnemy.WithoutAmmo += WihtOutAmmo;
+            shootingEnemy.WithoutAmmo += WithOutAmmo;
             shootingEnemy.ShotEvent += OnShot;
             shootingEnemy.AfterShotEvent += OnAfterShot;
-            this.ConfigureHealtAnim();
+            this.ConfigureHealthAnim();
             this.CreateDrones();
         }
 
@@ -47,7 +47,7 @@ namespace Assets.Scripts.ItemsScripts.Damage.Enemies.Pirates
             }
         }
 
-        protected virtual void ConfigureHealtAnim()
+        protected virtual void ConfigureHealthAnim()
         {
             var health = gameObject.GetComponent<Health>();
 
@@ -70,7 +70,7 @@ namespace Assets.Scripts.ItemsScripts.Damage.Enemies.Pirates
             }
         }
 
-        public void WihtOutAmmo(object sender, EventArgs arg)
+        public void WithOutAmmo(object sender, EventArgs arg)
         {
             shootingEnemy.Recharge();
             shootingEnemy.StartShooting();
@@ -154,7 +154,7 @@ namespace Assets.Scripts.ItemsScripts.Damage.Enemies.Pirates
         protected override void OnDestroy()
         {
             base.OnDestroy();
-            shootingEnemy.WithoutAmmo -= WihtOutAmmo;
+            shootingEnemy.WithoutAmmo -= WithOutAmmo;
             shootingEnemy.ShotEvent -= OnShot;
             shootingEnemy.AfterShotEvent -= OnAfterShot;
         }
