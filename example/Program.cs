@@ -122,7 +122,7 @@ public class Watcher
         data = GameData.ScientificData;
         enemies = GameData.EnemyData;
         asteroids = GameData.AsteroidsDestroyed;
-        LevelSpawnController.StarLevelEvent += (sender, e) => Often("wave", $"wave {++wavesStarted} starts");
+        LevelSpawnController.StartLevelEvent += (sender, e) => Often("wave", $"wave {++wavesStarted} starts");
     }
 
     public void Look()

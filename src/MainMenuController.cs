@@ -24,11 +24,11 @@ public class MainMenuController:MonoBehaviour
 
     public void Play_Click()
     {
-        StartCoroutine(StarChangeScene());
+        StartCoroutine(StartChangeScene());
         startGame = true; 
     }
 
-    IEnumerator StarChangeScene()
+    IEnumerator StartChangeScene()
     {
         CanvasGroup canvasGroup = canvasMainUI.GetComponent<CanvasGroup>();
         canvasGroup.interactable = false;

@@ -37,7 +37,7 @@ namespace Assets.Scripts.GameScripts
         IEnumerator StartLevel()
         {
             yield return null;
-            FindObjectOfType<LevelSpawnController>().StarLevel();
+            FindObjectOfType<LevelSpawnController>().StartLevel();
         }
 
         public static void OnChangeGameState(GameStates state)

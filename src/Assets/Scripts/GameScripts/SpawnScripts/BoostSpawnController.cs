@@ -17,10 +17,10 @@ namespace Assets.Scripts.GameScripts.SpawnScripts
         protected override void Start()
         {
             base.Start();
-            LevelSpawnController.StarLevelEvent += LevelSpawnController_StarLevelEvent;
+            LevelSpawnController.StartLevelEvent += LevelSpawnController_StartLevelEvent;
         }
 
-        private void LevelSpawnController_StarLevelEvent(object sender, System.EventArgs e)
+        private void LevelSpawnController_StartLevelEvent(object sender, System.EventArgs e)
         {
             if (coroutineSpawnBoost != null)
             {
@@ -55,7 +55,7 @@ namespace Assets.Scripts.GameScripts.SpawnScripts
 
         private void OnDestroy()
         {
-            LevelSpawnController.StarLevelEvent -= LevelSpawnController_StarLevelEvent;
+            LevelSpawnController.StartLevelEvent -= LevelSpawnController_StartLevelEvent;
         }
 
     }

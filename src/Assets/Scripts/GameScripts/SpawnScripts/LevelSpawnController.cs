@@ -22,7 +22,7 @@ namespace Assets.Scripts.GameScripts.SpawnScripts
         private int current = 0;
         private WaveSytemManagerSpawn currentStartWave;
 
-        public static event System.EventHandler StarLevelEvent;
+        public static event System.EventHandler StartLevelEvent;
 
 
         protected override void Start()
@@ -33,7 +33,7 @@ namespace Assets.Scripts.GameScripts.SpawnScripts
             GameController.OnChangeGameStateHandler += GameController_OnChangeGameStateHandler;
         }
 
-        public void StarLevel()
+        public void StartLevel()
         {
             completedWaves = 0;
             current = 0;
@@ -47,7 +47,7 @@ namespace Assets.Scripts.GameScripts.SpawnScripts
                 gameController.OnChangeGameState_Event(GameStates.GameOver);
                 return;
             }
-            StarLevelEvent?.Invoke(this, new System.EventArgs());
+            StartLevelEvent?.Invoke(this, new System.EventArgs());
             currentStartWave = items[current].GetComponent<WaveSytemManagerSpawn>();
             currentStartWave.BossDeath += StartWave_BossDeath;
             currentStartWave.gameObject.SetActive(true);

@@ -7,10 +7,10 @@ namespace Assets.Scripts.GameScripts.SpawnScripts
 {
     public class StartsBackgroundSpawn : BaseSpawnController
     {
-        public static SpawnStart spawnStart;
+        public static SpawnStar spawnStar;
         public List<GameObject> starts;
 
-        public delegate void SpawnStart();
+        public delegate void SpawnStar();
 
         protected override void Start()
         {
@@ -20,10 +20,10 @@ namespace Assets.Scripts.GameScripts.SpawnScripts
             vector.y = 0;
             GameObject.Instantiate(tempStar, vector,
                Quaternion.identity);
-            spawnStart = new SpawnStart(OnSpawnStart);
+            spawnStar = new SpawnStar(OnSpawnStar);
         }
 
-        public void OnSpawnStart()
+        public void OnSpawnStar()
         {
             GameObject tempStar = starts[UnityEngine.Random.Range(0, starts.Count)];
             var axis = GetVectorToSpawn(tempStar);

@@ -60,13 +60,13 @@ namespace Assets.Scripts.GameScripts.SpawnScripts
 
         public void OnStartWave()
         {
-            StartCoroutine(StarWave());
+            StartCoroutine(StartWave());
         }
 
-        internal IEnumerator StarWave()
+        internal IEnumerator StartWave()
         {
             asteroidsSpawnController.StartSpawnAsteroids();
-            minionsSpawnController.StarWave();
+            minionsSpawnController.StartWave();
             waveSpawnController.StartWave();
             float spawnBoss = GameController.timeToStart + waveDuration;
             

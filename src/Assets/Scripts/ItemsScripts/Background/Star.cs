@@ -15,7 +15,7 @@ namespace Assets.Scripts.ItemsScripts.Background
             if (gameObject.transform.position.y <= 0 && spawnNext)
             {
                 spawnNext = false;
-                StartsBackgroundSpawn.spawnStart();
+                StartsBackgroundSpawn.spawnStar();
             }
 
             this.RemoveOutScreenY();

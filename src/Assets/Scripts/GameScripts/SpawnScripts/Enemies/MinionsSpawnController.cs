@@ -40,7 +40,7 @@ namespace Assets.Scripts.GameScripts.SpawnScripts.Enemies
             }
         }
 
-        public virtual void StarWave()
+        public virtual void StartWave()
         {
             normalCoroutine = StartCoroutine(SpawnWave());
         }
