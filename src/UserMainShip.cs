@@ -33,8 +33,8 @@ public class UserMainShip : MonoBehaviour
     void Awake()
     {
         layerAnimId = animator.GetLayerIndex("BaseLayer");
-        ShowFuelMessageHandler = new ShowFuelMessage(OnShowFuelMessage);
-        ChangeAnimationHandler = new ChangeAnimation(OnChangeAnimation);
+        ShowFuelMessageHandler = OnShowFuelMessage;
+        ChangeAnimationHandler = OnChangeAnimation;
     }
 
     void Start()

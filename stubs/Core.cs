@@ -63,7 +63,6 @@ namespace UnityEngine
         internal bool active = true, isAsset;
         public string tag = "Untagged";
         public Transform transform { get; }
-        public GameObject gameObject => this;
 
         public GameObject(string name) : this(name, false) { }
         internal GameObject(string name, bool asset)

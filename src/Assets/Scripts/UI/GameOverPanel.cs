@@ -29,7 +29,7 @@ namespace Assets.Scripts.UI
         {
             if (CurrentGameStatus.Instance.gameState == GameStates.GameOver)
             {
-                txtLastHighScoreValue.text = GameController.score > GameData.HighScore ? Convert.ToInt32(GameController.score).ToString() : Convert.ToInt32(GameData.HighScore).ToString();
+                txtLastHighScoreValue.text = GameController.score > GameData.HighScore ? Convert.ToInt32(GameController.score).ToString() : GameData.HighScore.ToString();
                 gameObject.SetActive(true);
                 StartCoroutine(GameScoreCount());
             }

@@ -65,7 +65,7 @@ namespace Assets.Scripts.GameScripts.SpawnScripts
 
         internal IEnumerator SpawnAsteroid()
         {
-            LogisticGrowth growth = new LogisticGrowth((maxTimeToSpawn), minTimeToSpawn, difficultyIncrease);
+            LogisticGrowth growth = new LogisticGrowth(maxTimeToSpawn, minTimeToSpawn, difficultyIncrease);
             while (true)
             {
                 if (CurrentGameStatus.Instance.gameState == GameStates.Start)

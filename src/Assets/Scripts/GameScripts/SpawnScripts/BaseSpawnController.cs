@@ -16,11 +16,11 @@ namespace Assets.Scripts.GameScripts.SpawnScripts
                 gameController = gameControllerObject.GetComponent<GameController>();
             }
         }
-        protected virtual Vector2 GetVectorToSpawn(GameObject gameObject)
+        protected virtual Vector2 GetVectorToSpawn(GameObject spawnObject)
         {
-            SpriteRenderer spriteRenderer = gameObject.GetComponent<SpriteRenderer>();
+            SpriteRenderer spriteRenderer = spawnObject.GetComponent<SpriteRenderer>();
             float limitX = CurrentGameStatus.Instance.MainCameraLimits.MaxX - spriteRenderer.bounds.extents.x;
-            var x = UnityEngine.Random.Range((-limitX), limitX);
+            var x = UnityEngine.Random.Range(-limitX, limitX);
             return new Vector2(x, CurrentGameStatus.Instance.MainCameraLimits.MaxY + spriteRenderer.bounds.extents.y);
         }
     }

@@ -20,7 +20,7 @@ namespace Assets.Scripts.GameScripts.SpawnScripts
             vector.y = 0;
             GameObject.Instantiate(tempStar, vector,
                Quaternion.identity);
-            spawnStar = new SpawnStar(OnSpawnStar);
+            spawnStar = OnSpawnStar;
         }
 
         public void OnSpawnStar()

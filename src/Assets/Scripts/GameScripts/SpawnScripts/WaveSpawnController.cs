@@ -45,7 +45,7 @@ namespace Assets.Scripts.GameScripts.SpawnScripts
                 {
                     for (var ii = 0; ii < this.waveSize; ii++)
                     {
-                        GameObject gameObject = this.GameObjectToSpawn();
+                        GameObject spawnObject = this.GameObjectToSpawn();
                         var x = 0f;
 
                         if (this.wavePosition == SpawnPositionPositions.Left)
@@ -59,10 +59,10 @@ namespace Assets.Scripts.GameScripts.SpawnScripts
                                 CurrentGameStatus.Instance.MainCameraLimits.MaxX);
                         }
 
-                        var asteroid = gameObject.GetComponent<MoveItem>();
+                        var asteroid = spawnObject.GetComponent<MoveItem>();
                         asteroid.speed = UnityEngine.Random.Range(asteroid.minSpeed, asteroid.maxSpeed);
-                        gameObject.transform.position = new Vector2(x, y);
-                        gameObject.SetActive(true);
+                        spawnObject.transform.position = new Vector2(x, y);
+                        spawnObject.SetActive(true);
 
                         yield return new WaitForSeconds(this.timeBetweenObject);
                     }

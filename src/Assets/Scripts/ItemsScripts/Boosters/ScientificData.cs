@@ -33,7 +33,7 @@ namespace Assets.Scripts.ItemsScripts.Boosters
                 GameController.score += this.points;
                 GameData.AddScientificData();
                 this.scoreMessage.GetComponent<ScoreObtained>().txtScore = points.ToString();
-                this.scoreMessage.gameObject.transform.position = this.gameObject.transform.position;
+                this.scoreMessage.transform.position = this.gameObject.transform.position;
                 this.scoreMessage.SetActive(true);
             }
 

@@ -38,7 +38,7 @@ namespace Assets.Scripts.ItemsScripts.Damage
 
                 if (this.parent != null)
                 {
-                    GetComponentInParent<EnemyBase>().PlayDead(collision.gameObject);
+                    this.parent.PlayDead(collision.gameObject);
                 }
                 else
                 {

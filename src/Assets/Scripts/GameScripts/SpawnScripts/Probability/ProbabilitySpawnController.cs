@@ -59,9 +59,7 @@ namespace Assets.Scripts.GameScripts.SpawnScripts.Probability
                 item = items.Last();
             }
 
-            GameObject gameObject = spawnItems.Where(x => !x.activeInHierarchy && x.GetComponent<IProbabiltySpawn>().IdentityName == item.GetComponent<IProbabiltySpawn>().IdentityName).FirstOrDefault();
-
-            return gameObject;
+            return spawnItems.Where(x => !x.activeInHierarchy && x.GetComponent<IProbabiltySpawn>().IdentityName == item.GetComponent<IProbabiltySpawn>().IdentityName).FirstOrDefault();
         }
 
     }

@@ -38,7 +38,7 @@ namespace Assets.Scripts.ItemsScripts.Damage.Enemies
 
         void OnEnable()
         {
-            gameObject.gameObject.GetComponent<Animator>().Play("Normal", -1);
+            gameObject.GetComponent<Animator>().Play("Normal", -1);
             damageAnimation.ForEach(x => x.Applied = false);
             material.color = Color.white;
         }
@@ -48,14 +48,14 @@ namespace Assets.Scripts.ItemsScripts.Damage.Enemies
             if (collision.gameObject.GetComponent<Bullet>() != null &&
                 collision.gameObject.GetComponent<LaserBullet>() == null)
             {
-                SetDamage(1, collision.gameObject.GetComponent<Bullet>().gameObject);
+                SetDamage(1, collision.gameObject);
             }
         }
 
 
-        public void SetLife(float addLife)
+        public void SetLife(float life)
         {
-            this.currentLife = addLife;
+            this.currentLife = life;
         }
 
         public void SetDamage(float damagePoints, GameObject sender)
@@ -72,9 +72,9 @@ namespace Assets.Scripts.ItemsScripts.Damage.Enemies
                 coroutine = StartCoroutine(ReceiveDamage());
             }
 
-            foreach(var es in damageAnimation)
+            foreach(var damageState in damageAnimation)
             {
-                es.ExecuteAnimation(this.currentLife, this.totalLife, gameObject.GetComponent<Animator>());
+                damageState.ExecuteAnimation(this.currentLife, this.totalLife, gameObject.GetComponent<Animator>());
             }
         }
 

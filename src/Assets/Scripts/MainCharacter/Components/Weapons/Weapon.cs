@@ -76,7 +76,6 @@ namespace Assets.Scripts.MainCharacter.Components.Weapons
             }
 
             this.specialAmmo = Instantiate(specialAmmo);
-            this.specialAmmo.transform.parent = this.transform;
             this.specialAmmo.transform.SetParent(this.transform);
 
             AnimationSpecialCannon();
@@ -151,7 +150,7 @@ namespace Assets.Scripts.MainCharacter.Components.Weapons
                 StandarMissileRack rack = missileRack.GetComponent<StandarMissileRack>();
                 if (rack.status == WeaponStatus.Armed)
                 {
-                    missileRack.GetComponent<StandarMissileRack>().Launch();
+                    rack.Launch();
                 }
             }
         }
