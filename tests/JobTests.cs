@@ -1,10 +1,10 @@
-// One test a job of shared/JOBS.md: the player's path through the game's own code, as the host plays it.
+// One test a job of the game: the player's path through the game's own code, as the host plays it.
 public class JobTests : GameTest
 {
     private static int State(Animator animator) => animator.GetCurrentAnimatorStateInfo(0).shortNameHash;
 
     [Fact]
-    public void J01_PlayClick_FadesMenu_LoadsHomeLand()
+    public void PlayClick_FadesMenu_LoadsHomeLand()
     {
         SceneManager.LoadScene(Scenes.Menu);
         var menu = Find<MainMenuController>();
@@ -19,7 +19,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J02_Mute_SavedPausesResumes_ReadBackByAwake_GameMusicSilent()
+    public void Mute_SavedPausesResumes_ReadBackByAwake_GameMusicSilent()
     {
         SceneManager.LoadScene(Scenes.Menu);
         var menu = Find<MainMenuController>();
@@ -38,7 +38,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J03_Intro_PlanetStops_ShipTravels_PlanetMovesOn()
+    public void Intro_PlanetStops_ShipTravels_PlanetMovesOn()
     {
         var ship = Play();
         var planet = Find<Planet>();
@@ -53,7 +53,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J04_Tilt_MovesShip_ClampedInsideScreen()
+    public void Tilt_MovesShip_ClampedInsideScreen()
     {
         var ship = Play();
         float edge = CurrentGameStatus.Instance.MainCameraLimits.MaxX - ship.GetComponent<SpriteRenderer>().bounds.extents.x;
@@ -72,7 +72,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J05_Fuel_WarningAndItem_PickupRefills_EmptyEndsGame()
+    public void Fuel_WarningAndItem_PickupRefills_EmptyEndsGame()
     {
         var ship = Play(before: () => Ship.fuel = 20f);
         Run(20f, () => ship.fuelMessage.activeSelf);
@@ -90,7 +90,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J06_LeftTouch_BurstFromBothCannons_KillsAsteroid()
+    public void LeftTouch_BurstFromBothCannons_KillsAsteroid()
     {
         Play();
         var cooldown = Gun.weaponCooldown.GetComponent<Animator>();
@@ -108,7 +108,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J07_SpecialAmmo_OverPower_RightTouchBurst_ThenStandard()
+    public void SpecialAmmo_OverPower_RightTouchBurst_ThenStandard()
     {
         Play(before: () => Boosters(typeof(LaserBoost)));
         var weapon = Gun;
@@ -128,7 +128,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J08_Missiles_ArmRack_RightTouchLaunchesAtEnemy()
+    public void Missiles_ArmRack_RightTouchLaunchesAtEnemy()
     {
         Play(before: () => { Boosters(typeof(MissileItem)); Find<MinionsSpawnController>().maxTimeBetweenWaves = 1f; });
         var rack = Gun.missileRack.GetComponent<StandarMissileRack>();
@@ -152,7 +152,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J09_Shield_PickupShows_HitTakesIt_NextHitEndsGame()
+    public void Shield_PickupShows_HitTakesIt_NextHitEndsGame()
     {
         var ship = Play(0f, () => Boosters(typeof(ShieldBooster)));
         var sprite = ship.transform.Find("Shield").GetComponent<SpriteRenderer>();
@@ -169,7 +169,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J10_Speed_RaisesGameSpeedForItsTime()
+    public void Speed_RaisesGameSpeedForItsTime()
     {
         Play(before: () => Boosters(typeof(Speed)));
         var game = CurrentGameStatus.Instance;
@@ -186,7 +186,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J11_ShotAsteroids_FillPool_PanelCountsScoreUp()
+    public void ShotAsteroids_FillPool_PanelCountsScoreUp()
     {
         Play(before: () =>
         {
@@ -231,7 +231,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J12_ScientificData_PickupScoresCountsShowsPoints()
+    public void ScientificData_PickupScoresCountsShowsPoints()
     {
         Play(before: () => Find<ScientificDataSpawnController>().timeSpawn = 1f);
         var data = Touching<ScientificData>(ShipAt);
@@ -243,7 +243,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J13_Wave_WarningBossMusic_DeathSavesWavesAndLoops()
+    public void Wave_WarningBossMusic_DeathSavesWavesAndLoops()
     {
         WaveSytemManagerSpawn wave = null;
         Play(before: () => wave = QuickBoss());
@@ -267,7 +267,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J14_Enemies_MinionsAlternate_BossShootsLaunchesDrones()
+    public void Enemies_MinionsAlternate_BossShootsLaunchesDrones()
     {
         Play(before: () => { QuickBoss().waveDuration = 2f; Find<MinionsSpawnController>().maxTimeBetweenWaves = 1f; });
         Run(3f, () => All<PirateDrone>().Length >= 2);
@@ -294,7 +294,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J15_GameOverPanel_CountsScore_RecordAndWaves_Kept()
+    public void GameOverPanel_CountsScore_RecordAndWaves_Kept()
     {
         PlayerPrefs.SetInt(GameData.MAX_SCORE, 5);
         PlayerPrefs.SetInt(GameData.MAX_WAVES, 3);
@@ -318,7 +318,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J16_Background_StarsKeepComing_Nebulas()
+    public void Background_StarsKeepComing_Nebulas()
     {
         Play(before: () => Find<NebulaSpawnController>().timeSpawn = 2f);
         var stars = new HashSet<Star>();
@@ -329,7 +329,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J17_NoAds_ReadsReceipt_AnsweredUnpaid_KeepsButton()
+    public void NoAds_ReadsReceipt_AnsweredUnpaid_KeepsButton()
     {
         StoreManager.noAds = true;
         SceneManager.LoadScene(Scenes.Menu);
@@ -346,7 +346,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J18_Fades_ExplosionDestroyed_FuelItemBlinks()
+    public void Fades_ExplosionDestroyed_FuelItemBlinks()
     {
         Play(before: () => Ship.fuel = 10f);
         Find<BossSpawnController>().bossPrefab.GetComponent<PirateBoss>().Explosion();
@@ -366,7 +366,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J19_GameData_RecordsGrow_CountersAdd_Reset_Save()
+    public void GameData_RecordsGrow_CountersAdd_Reset_Save()
     {
         GameData.SetHighScore(50);
         GameData.SetHighScore(20);
